@@ -1,0 +1,444 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Threading.Tasks;
+using System.Windows;
+using Cgml;
+using EngineCommon;
+using EngineCommon.Benchmark;
+using EngineCommon.ViewModels;
+using Whisper;
+using Whisper.ViewModels;
+
+namespace Benchmark.ViewModels {
+/// <summary>
+/// View model of the main window. windowEnabled is false while a run is in progress, and the
+/// Benchmark button then acts as Cancel.
+/// </summary>
+public sealed class MainWindowVM : PropertyChangedBase, IDisposable {
+	private const string errorTitle = "Unable to benchmark";
+	private bool                   shuttingDown;
+	private Task?                  transcribeTask;
+	private LocalModelItem?        m_selected;
+
+	public ProgressVM              progress {get;}
+	public GraphicAdapterItem[]    graphicAdapters {get;}
+	public GraphicAdapterItem      selectedAdapter {get; set;}
+
+	public LocalModelItem[]        localModels {get;}
+
+	public LocalModelItem?         selectedModel {
+		get => m_selected;
+		set {
+			m_selected = value;
+			modelChanged( value );
+		}
+	}
+
+	public PresetItem[]            voxtralPresets {get;}
+	public PresetItem              selectedVoxtralPreset {get; set;}
+
+	private void modelChanged( LocalModelItem? sel ) {
+		// This may open the model file to probe its type, so the first selection of a model can be
+		// slow or fail.
+		Visibility vis = getModelType( sel ) == eModelType.Voxtral
+			? Visibility.Visible
+			: Visibility.Collapsed;
+
+		if( vis != visVoxtralPreset ) {
+			visVoxtralPreset = vis;
+			NotifyOfPropertyChange(nameof(visVoxtralPreset));
+		}
+	}
+
+	/// <summary>
+	/// Probed types are cached per item. A failed probe returns Unknown without caching, so it is
+	/// tried again on the next selection.
+	/// </summary>
+	private eModelType getModelType( LocalModelItem? i ) {
+		if( i == null )
+			return eModelType.Unknown;
+
+		if( dictModelTypes.TryGetValue(i, out var type) )
+			return type;
+
+		try {
+			type = WhisperFactory.getModelType( i.path );
+			dictModelTypes.Add( i, type );
+			return type;
+		}
+		catch {
+			return eModelType.Unknown;
+		}
+	}
+
+
+	public bool                    transcribeEnabled {get; private set;}
+	public bool                    transcribeOrCancelEnabled {get; private set;}
+
+	private string                 m_audioPath = string.Empty;
+	public  string                 audioPath {
+		get => m_audioPath;
+		set {
+			// Null becomes an empty string. Surrounding whitespace is trimmed, and only a trimmed
+			// value is pushed back to the view.
+			if( value != null ) {
+				ReadOnlySpan<char> ss= value.AsSpan().Trim();
+				if( ss.Length != value.Length ) {
+					m_audioPath = ss.ToString();
+					delayNotification( nameof(audioPath) );
+				}
+				else {
+					m_audioPath = value;
+				}
+			}
+			else {
+				m_audioPath = string.Empty;
+			}
+			updateWithAudio();
+		}
+	}
+
+	public string                  transcribeButton { get; private set; } = defaultButton;
+
+	internal void transcribeOrCancel() {
+		// During a run this only asks the sink to cancel. The button stays disabled until the run
+		// ends and restoreIdleState re-enables it.
+		if( !windowEnabled ) {
+			sink.cancel();
+			transcribeOrCancelEnabled = false;
+			NotifyOfPropertyChange( nameof(transcribeOrCancelEnabled) );
+			return;
+		}
+		// The task is kept so that windowClosing can cancel it and wait for it.
+		transcribeTask = transcribe();
+	}
+
+	private const string           defaultButton = "Benchmark";
+	private readonly Sink          sink;
+	private readonly Window        window;
+	private readonly iEngineBenchmark engineBenchmark;
+	private string                 benchmarkedGpu  = string.Empty;
+	private string                 benchmarkedModel= string.Empty;
+
+	private readonly Dictionary<LocalModelItem, eModelType> dictModelTypes = new Dictionary<LocalModelItem, eModelType>();
+
+	public MainWindowVM( Window window ) {
+		this.window = window;
+		progress = new ProgressVM( window.Dispatcher );
+		engineBenchmark = WhisperFactory.createBenchmark();
+		sink = new Sink( progress, engineBenchmark );
+		results = sink.results;
+		graphicAdapters = App.mainModel.graphicAdapters;
+		// Assumes at least one adapter; an empty array throws here.
+		selectedAdapter = graphicAdapters[0];
+
+		localModels = App.mainModel.localModels;
+		m_selected = localModels.FirstOrDefault();
+		modelChanged( m_selected );
+
+		voxtralPresets = PresetItem.voxtralPresets;
+		// Medium is the default preset.
+		selectedVoxtralPreset = voxtralPresets[1];
+
+		ConditionalFormat.startup();
+
+		setupTestAudio();
+
+		if( App.developerMode )
+			devDumps = new DeveloperDumps();
+	}
+
+	/// <summary>
+	/// shuttingDown suppresses the error box a cancelled run would raise. The wait is capped at 128
+	/// ms so closing the window is never held up for long.
+	/// </summary>
+	internal void windowClosing() {
+		shuttingDown = true;
+
+		if( transcribeTask == null )
+			return;
+
+		sink.cancel();
+		try {
+			transcribeTask.Wait( 128 );
+		}
+		catch {
+			// we don't care about anything the
+			// task did once we've canceled it.
+		}
+	}
+
+	private async Task transcribe() {
+		string? msg = validateInputs();
+		// A non-null message, even an empty one, means the run is not started.
+		if( msg != null ) {
+			MessageBox.Show( window,
+				msg,
+				errorTitle,
+				MessageBoxButton.OK,
+				MessageBoxImage.Asterisk
+			);
+			return;
+		}
+
+		// validateInputs has already checked the adapter and model. The preset is passed even for
+		// models that are not Voxtral.
+		var setup = new GpuBenchmarkSetup {
+			adapter          = selectedAdapter!.pref,
+			modelPath        = m_selected!.path,
+			gpuBackend       = GpuBackend.AnyPrefer12,
+			performanceMode  = PerformanceMode.Default,
+			presetIndex      = selectedVoxtralPreset!.value,
+			console          = false,
+		};
+
+		// These names are captured at start, so the copied or saved text headers describe the run
+		// even if the selection changes later.
+		benchmarkedModel = Path.GetFileName(setup.modelPath);
+		benchmarkedGpu   = selectedAdapter.ToString();
+
+		try {
+			windowEnabled             = false;
+			transcribeOrCancelEnabled = true;
+			transcribeEnabled         = false;
+			transcribeButton          = "Cancel";
+
+			// Old results are flagged unavailable before the run, and Refresh notifies the view of
+			// every changed property at once.
+			resultsAvailable          = false;
+			Refresh();
+
+			await sink.runBenchmark( setup, m_audioPath! );
+			resultsAvailable = true;
+			devDumps?.add(sink);
+			restoreIdleState();
+		}
+		catch( Exception ex ) {
+			// The idle state is restored on both paths. No message is shown once closing has
+			// begun.
+			restoreIdleState();
+			if( shuttingDown )
+				return;
+
+			MessageBox.Show( window,
+				ex.Message.Trim(),
+				errorTitle,
+				MessageBoxButton.OK,
+				MessageBoxImage.Exclamation
+			);
+		}
+		finally {
+			// Cleared on every exit, so windowClosing never waits on a finished run.
+			transcribeTask = null;
+		}
+	}
+
+	private string? validateInputs() {
+		if( selectedAdapter == null )
+			return "Please select a graphics adapter to benchmark";
+
+		if( m_selected == null )
+			return "Please select a speech to text model to benchmark";
+
+		if( !canTranscribe() )
+			return string.Empty;
+
+		return null;
+	}
+
+	private void restoreIdleState() {
+		progress.benchmarkComplete();
+
+		windowEnabled              = true;
+		transcribeOrCancelEnabled  = true;
+		transcribeEnabled          = true;
+		transcribeButton           = defaultButton;
+		Refresh();
+	}
+
+	/// <summary>
+	/// The dialog opens in the folder of the current audio file only when that file exists. Returns
+	/// false if the user cancels.
+	/// </summary>
+	internal bool browseForAudio() {
+		string? root = null;
+		if( canTranscribe() )
+			root = Path.GetDirectoryName( audioPath );
+
+		string? file = AudioFilePicker.pickSingle( window, root );
+		if( file == null )
+			return false;
+
+		audioPath = file;
+		NotifyOfPropertyChange(nameof(audioPath));
+		updateWithAudio();
+		return true;
+	}
+
+	private bool canTranscribe() {
+		return !string.IsNullOrWhiteSpace( audioPath )
+			&& File.Exists( audioPath );
+	}
+
+	/// <summary>
+	/// Notifies only when the computed enabled state actually changes.
+	/// </summary>
+	private void updateWithAudio() {
+		bool val = transcribeEnabled;
+		bool nnew = canTranscribe();
+		if( nnew == val )
+			return;
+
+		transcribeEnabled = nnew;
+		transcribeOrCancelEnabled = nnew;
+		NotifyOfPropertyChange(nameof(transcribeEnabled));
+		NotifyOfPropertyChange(nameof(transcribeOrCancelEnabled));
+	}
+
+	public ObservableCollection<ResultVM>       results       {get;}
+	public bool                                 windowEnabled {get; private set;} = true;
+	public bool                                 resultsAvailable {get; private set;}
+
+	public Visibility          visVoxtralPreset {get; private set;} = Visibility.Collapsed;
+
+	public void Dispose() {
+		devDumps?.Dispose();
+		engineBenchmark.Dispose();
+	}
+
+	/// <summary>
+	/// Returns null when the user cancels the dialog.
+	/// </summary>
+	private string? getPath( bool xml ) {
+		Window owner = window;
+		var dlg = new Microsoft.Win32.SaveFileDialog() {
+			Title = "Save Performance Report",
+		};
+
+		if( xml ) {
+			dlg.Filter     = "XML files (*.xml)|*.xml";
+			dlg.DefaultExt = "xml";
+		}
+		else {
+			dlg.Filter     = "Text files (*.txt)|*.txt";
+			dlg.DefaultExt = "txt";
+		}
+
+		if( !dlg.ShowDialog(owner).GetValueOrDefault() )
+			return null;
+
+		return dlg.FileName;
+	}
+
+	/// <summary>
+	/// Two header lines, then one tab-separated line per result.
+	/// </summary>
+	private string currentText() {
+		var sb = new StringBuilder();
+		sb.AppendLine( "==== " + benchmarkedGpu + " ====" );
+		sb.AppendLine( "---- " + benchmarkedModel + " ----" );
+		foreach( ResultVM i in results )
+			i.appendTsv( sb );
+
+		return sb.ToString();
+	}
+
+	internal void copyTsv() {
+		var text = currentText();
+		Clipboard.SetText( text );
+	}
+
+	/// <summary>
+	/// Failures are shown in a message box and never propagate.
+	/// </summary>
+	internal void saveReport( bool xml ) {
+		string? path = getPath(xml);
+		if( path == null )
+			return;
+
+		try {
+			if( xml ) {
+				Reports.Report.save( path, sink );
+				return;
+			}
+
+			File.WriteAllText( path, currentText() );
+		}
+		catch( Exception ex ) {
+			string msg = ex.Message.Trim();
+			msg = "Unable to save the report.\n" + msg;
+
+			MessageBox.Show( window,
+				msg,
+				"Operation failed",
+				MessageBoxButton.OK,
+				MessageBoxImage.Exclamation
+			);
+		}
+	}
+
+	/// <summary>
+	/// Errors from selectBest, such as having no successful results, surface here as a message box.
+	/// </summary>
+	internal void applyBest() {
+		try {
+			var bbt = selectBest();
+			var dlg = new ApplyDialog(engineBenchmark, bbt) {
+				Owner = window,
+			};
+			dlg.ShowDialog();
+		}
+		catch( Exception ex ) {
+			string msg = ex.Message.Trim();
+			msg = "Unable to apply the preferences\n" + msg;
+
+			MessageBox.Show( window,
+				msg,
+				"Apply preferences",
+				MessageBoxButton.OK,
+				MessageBoxImage.Exclamation
+			);
+		}
+
+		BenchmarkTest selectBest() {
+			if( results.Count <= 0 )
+				throw new ApplicationException("No benchmark results available");
+
+			bool hasGood = results.Any( static i => i.success );
+			if( !hasGood )
+				throw new ApplicationException("None of the benchmarks completed successfully");
+
+			// Highest realtime rate among successful tests. On a tie the sort is stable, so the
+			// earliest result wins.
+			return results.Where( static i => i.success )
+				.OrderByDescending( static i => i.rate )
+				.Select( i => i.test )
+				.First();
+		}
+	}
+
+	/// <summary>
+	/// Preselects the shared test audio when one exists. Returns false otherwise.
+	/// </summary>
+	private bool setupTestAudio() {
+		string? path = SharedUtils.testAudioPath();
+		if( path == null )
+			return false;
+
+		audioPath = path;
+		NotifyOfPropertyChange(nameof(audioPath));
+		updateWithAudio();
+		return true;
+	}
+
+
+	/// <summary>
+	/// Created only in developer mode and null otherwise, hence the ?. calls.
+	/// </summary>
+	private readonly iDeveloperDumps? devDumps;
+} // end class MainWindowVM
+} // end namespace

@@ -1,0 +1,7 @@
+namespace EngineCommon;
+
+public enum eModelType : byte {
+  Unknown,
+  Whisper,
+  Voxtral,
+}

@@ -1,6 +1,7 @@
 using EngineCommon.ViewModels;
 
 namespace Benchmark {
+    /// <summary>Just the parts exposed to the UI.</summary>
     internal sealed class MainModel {
         /// <summary>
         /// Adapters and models are listed once here, and this class never refreshes the lists.

@@ -47,7 +47,7 @@ public sealed class Report {
 	private Report( Sink sink ) {
 		gpuInfo  = new GpuInfo(sink.deviceInfo!.Value);
 		model    = new ModelInfo(sink);
-		audio    = new Audio(sink.audioInfo!);
+		audio    = new Audio(sink.audioInfo!.Value);
 		entries  = sink.results.Select( e => ReportEntry.create( e, audio.isKnownTest ) ).ToList();
 	}
 

@@ -3,6 +3,9 @@ using System.Security.Cryptography;
 
 namespace Benchmark.ViewModels {
     internal readonly struct AudioInfo {
+        /// <summary>
+        /// The whole file is read to hash it. An MD5 digest is 16 bytes, the exact size a Guid takes.
+        /// </summary>
         public AudioInfo(string path) {
             name = Path.GetFileName(path);
             // The length is read before hashing, while the stream is still at offset 0.

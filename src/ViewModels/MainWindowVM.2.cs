@@ -11,36 +11,13 @@ using EngineCommon;
 using EngineCommon.Benchmark;
 using EngineCommon.ViewModels;
 using Whisper;
-using Whisper.ViewModels;
 
 namespace Benchmark.ViewModels {
 /// <summary>
 /// View model of the main window. windowEnabled is false while a run is in progress, and the
 /// Benchmark button then acts as Cancel.
 /// </summary>
-public sealed class MainWindowVM : PropertyChangedBase, IDisposable {
-	private const string errorTitle = "Unable to benchmark";
-	private bool                   shuttingDown;
-	private Task?                  transcribeTask;
-	private LocalModelItem?        m_selected;
-
-	public ProgressVM              progress {get;}
-	public GraphicAdapterItem[]    graphicAdapters {get;}
-	public GraphicAdapterItem      selectedAdapter {get; set;}
-
-	public LocalModelItem[]        localModels {get;}
-
-	public LocalModelItem?         selectedModel {
-		get => m_selected;
-		set {
-			m_selected = value;
-			modelChanged( value );
-		}
-	}
-
-	public PresetItem[]            voxtralPresets {get;}
-	public PresetItem              selectedVoxtralPreset {get; set;}
-
+public sealed partial class MainWindowVM : PropertyChangedBase, IDisposable {
 	private void modelChanged( LocalModelItem? sel ) {
 		// This may open the model file to probe its type, so the first selection of a model can be
 		// slow or fail.
@@ -75,11 +52,6 @@ public sealed class MainWindowVM : PropertyChangedBase, IDisposable {
 		}
 	}
 
-
-	public bool                    transcribeEnabled {get; private set;}
-	public bool                    transcribeOrCancelEnabled {get; private set;}
-
-	private string                 m_audioPath = string.Empty;
 	public  string                 audioPath {
 		get => m_audioPath;
 		set {
@@ -102,8 +74,6 @@ public sealed class MainWindowVM : PropertyChangedBase, IDisposable {
 		}
 	}
 
-	public string                  transcribeButton { get; private set; } = defaultButton;
-
 	internal void transcribeOrCancel() {
 		// During a run this only asks the sink to cancel. The button stays disabled until the run
 		// ends and restoreIdleState re-enables it.
@@ -115,41 +85,6 @@ public sealed class MainWindowVM : PropertyChangedBase, IDisposable {
 		}
 		// The task is kept so that windowClosing can cancel it and wait for it.
 		transcribeTask = transcribe();
-	}
-
-	private const string           defaultButton = "Benchmark";
-	private readonly Sink          sink;
-	private readonly Window        window;
-	private readonly iEngineBenchmark engineBenchmark;
-	private string                 benchmarkedGpu  = string.Empty;
-	private string                 benchmarkedModel= string.Empty;
-
-	private readonly Dictionary<LocalModelItem, eModelType> dictModelTypes = new Dictionary<LocalModelItem, eModelType>();
-
-	public MainWindowVM( Window window ) {
-		this.window = window;
-		progress = new ProgressVM( window.Dispatcher );
-		engineBenchmark = WhisperFactory.createBenchmark();
-		sink = new Sink( progress, engineBenchmark );
-		results = sink.results;
-		graphicAdapters = App.mainModel.graphicAdapters;
-		// Assumes at least one adapter; an empty array throws here.
-		selectedAdapter = graphicAdapters[0];
-
-		localModels = App.mainModel.localModels;
-		m_selected = localModels.FirstOrDefault();
-		modelChanged( m_selected );
-
-		voxtralPresets = PresetItem.voxtralPresets;
-		// Medium is the default preset.
-		selectedVoxtralPreset = voxtralPresets[1];
-
-		ConditionalFormat.startup();
-
-		setupTestAudio();
-
-		if( App.developerMode )
-			devDumps = new DeveloperDumps();
 	}
 
 	/// <summary>
@@ -172,94 +107,6 @@ public sealed class MainWindowVM : PropertyChangedBase, IDisposable {
 		}
 	}
 
-	private async Task transcribe() {
-		string? msg = validateInputs();
-		// A non-null message, even an empty one, means the run is not started.
-		if( msg != null ) {
-			MessageBox.Show( window,
-				msg,
-				errorTitle,
-				MessageBoxButton.OK,
-				MessageBoxImage.Asterisk
-			);
-			return;
-		}
-
-		// validateInputs has already checked the adapter and model. The preset is passed even for
-		// models that are not Voxtral.
-		var setup = new GpuBenchmarkSetup {
-			adapter          = selectedAdapter!.pref,
-			modelPath        = m_selected!.path,
-			gpuBackend       = GpuBackend.AnyPrefer12,
-			performanceMode  = PerformanceMode.Default,
-			presetIndex      = selectedVoxtralPreset!.value,
-			console          = false,
-		};
-
-		// These names are captured at start, so the copied or saved text headers describe the run
-		// even if the selection changes later.
-		benchmarkedModel = Path.GetFileName(setup.modelPath);
-		benchmarkedGpu   = selectedAdapter.ToString();
-
-		try {
-			windowEnabled             = false;
-			transcribeOrCancelEnabled = true;
-			transcribeEnabled         = false;
-			transcribeButton          = "Cancel";
-
-			// Old results are flagged unavailable before the run, and Refresh notifies the view of
-			// every changed property at once.
-			resultsAvailable          = false;
-			Refresh();
-
-			await sink.runBenchmark( setup, m_audioPath! );
-			resultsAvailable = true;
-			devDumps?.add(sink);
-			restoreIdleState();
-		}
-		catch( Exception ex ) {
-			// The idle state is restored on both paths. No message is shown once closing has
-			// begun.
-			restoreIdleState();
-			if( shuttingDown )
-				return;
-
-			MessageBox.Show( window,
-				ex.Message.Trim(),
-				errorTitle,
-				MessageBoxButton.OK,
-				MessageBoxImage.Exclamation
-			);
-		}
-		finally {
-			// Cleared on every exit, so windowClosing never waits on a finished run.
-			transcribeTask = null;
-		}
-	}
-
-	private string? validateInputs() {
-		if( selectedAdapter == null )
-			return "Please select a graphics adapter to benchmark";
-
-		if( m_selected == null )
-			return "Please select a speech to text model to benchmark";
-
-		if( !canTranscribe() )
-			return string.Empty;
-
-		return null;
-	}
-
-	private void restoreIdleState() {
-		progress.benchmarkComplete();
-
-		windowEnabled              = true;
-		transcribeOrCancelEnabled  = true;
-		transcribeEnabled          = true;
-		transcribeButton           = defaultButton;
-		Refresh();
-	}
-
 	/// <summary>
 	/// The dialog opens in the folder of the current audio file only when that file exists. Returns
 	/// false if the user cancels.
@@ -279,11 +126,6 @@ public sealed class MainWindowVM : PropertyChangedBase, IDisposable {
 		return true;
 	}
 
-	private bool canTranscribe() {
-		return !string.IsNullOrWhiteSpace( audioPath )
-			&& File.Exists( audioPath );
-	}
-
 	/// <summary>
 	/// Notifies only when the computed enabled state actually changes.
 	/// </summary>
@@ -300,15 +142,6 @@ public sealed class MainWindowVM : PropertyChangedBase, IDisposable {
 	}
 
 	public ObservableCollection<ResultVM>       results       {get;}
-	public bool                                 windowEnabled {get; private set;} = true;
-	public bool                                 resultsAvailable {get; private set;}
-
-	public Visibility          visVoxtralPreset {get; private set;} = Visibility.Collapsed;
-
-	public void Dispose() {
-		devDumps?.Dispose();
-		engineBenchmark.Dispose();
-	}
 
 	/// <summary>
 	/// Returns null when the user cancels the dialog.
@@ -390,7 +223,11 @@ public sealed class MainWindowVM : PropertyChangedBase, IDisposable {
 			var dlg = new ApplyDialog(engineBenchmark, bbt) {
 				Owner = window,
 			};
-			dlg.ShowDialog();
+			if( dlg.ShowDialog() == true ) {
+				// Once preferences are applied, the status is lowered so the next start does
+				// not prompt to save them again.
+				completionStatus = eCompletionStatus.WorseOrEqual;
+			}
 		}
 		catch( Exception ex ) {
 			string msg = ex.Message.Trim();

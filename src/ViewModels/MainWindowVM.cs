@@ -1,6 +1,5 @@
 using EngineCommon;
 using EngineCommon.Benchmark;
-using EngineCommon.GpuInfo;
 using EngineCommon.ViewModels;
 using System;
 using System.Collections.Generic;
@@ -13,7 +12,7 @@ using System.Windows;
 using Microsoft.Win32;
 
 namespace Benchmark.ViewModels {
-    public sealed class MainWindowVM : PropertyChangedBase, IDisposable {
+    public sealed partial class MainWindowVM : PropertyChangedBase, IDisposable {
 
         #region glue to the form
 
@@ -25,11 +24,8 @@ namespace Benchmark.ViewModels {
         public MainWindowVM(Window window) {
             this.window = window;
             progress = new ProgressVM(window.Dispatcher);
-            engineBenchmark = EngineFactory.createBenchmark();
+            engineBenchmark = WhisperFactory.createBenchmark();
             sink = new Sink(progress, engineBenchmark);
-            // The sink can replace its results array, and this handler rebinds the UI to the new
-            // array.
-            sink.resultsReset += sink_resultsReset;
             results = sink.results;
             graphicAdapters = App.mainModel.graphicAdapters;
             m_selectedAdapter = graphicAdapters[0];
@@ -54,39 +50,6 @@ namespace Benchmark.ViewModels {
             }
         }
 
-        private void sink_resultsReset(Sink sink) {
-            this.results = sink.results;
-            NotifyOfPropertyChange(nameof(results));
-        }
-
-        internal void transcribeOrCancel() {
-            // A disabled window means a benchmark is running, so the button acts as Cancel. The
-            // button is disabled after cancelling until restoreIdleState re-enables it.
-            if (!windowEnabled) {
-                sink.cancel();
-                transcribeOrCancelEnabled = false;
-                NotifyOfPropertyChange(nameof(transcribeOrCancelEnabled));
-            } else {
-                transcribeTask = transcribe();
-            }
-        }
-
-        internal void windowClosing() {
-            // This flag is set before cancelling, so the catch block in transcribe skips its
-            // message box.
-            shuttingDown = true;
-            if (transcribeTask != null) {
-                sink.cancel();
-                try {
-                    // The wait is capped at 128 ms so closing cannot hang, and exceptions from the
-                    // task are ignored.
-                    transcribeTask.Wait(128);
-                } catch {
-                    // ignored
-                }
-            }
-        }
-
         private async System.Threading.Tasks.Task transcribe() {
             string err = validateInputs();
             if (err != null) {
@@ -101,6 +64,7 @@ namespace Benchmark.ViewModels {
                     setup.adapterName = adapter.ToString();
                     setup.adapterGuid = adapter.id;
                     setup.modelPath = m_selected.path;
+                    setup.gpuBackend = GpuBackend.AnyPrefer12;
                     setup.performanceMode = PerformanceMode.Normal;
                     setup.presetIndex = selectedVoxtralPreset.value;
                     setup.filterTests = this.reducedTestCount;
@@ -108,6 +72,7 @@ namespace Benchmark.ViewModels {
                     if (RegistryExt.getBool(WhisperRegistry.key, "dbgLogToMailslot")) {
                         setup.builtinLog = BuiltinLogDestination.Mailslot;
                     }
+                    setup.console = false;
                     // The benchmarked model and GPU are captured at start, so reports describe
                     // this run even if the selection changes later.
                     benchmarkedModel = Path.GetFileName(setup.modelPath);
@@ -126,7 +91,7 @@ namespace Benchmark.ViewModels {
                         resultsAvailable = false;
                         Refresh();
                         // Only beyond this point can be cancelled.
-                        await sink.runBenchmark(setup, audioPath, this.powerStateComp);
+                        await sink.runBenchmark(setup, audioPath);
                         // Update and refresh the UI.
                         resultsAvailable = true;
                         // completionStatus must be set before restoreIdleState, because Refresh
@@ -242,36 +207,6 @@ namespace Benchmark.ViewModels {
         public bool windowEnabled { get; private set; } = true;
 
 
-
-        // Notifies the model that the currently selected model changed
-        // Direct access not allowed, because we need to update a lot of UI gadgets here.
-        private void modelChanged(LocalModelItem sel) {
-            // Show or hide the Voxtral preset
-            var vis = (getModelType(sel) == eModelType.Voxtral) ? Visibility.Visible : Visibility.Collapsed;
-            if (vis != this.visVoxtralPreset) {
-                this.visVoxtralPreset = vis;
-                this.NotifyOfPropertyChange(nameof(visVoxtralPreset));
-            }
-        }
-
-        private eModelType getModelType(LocalModelItem i) {
-            if ((object)i == null)
-                return eModelType.Unknown;
-            // Only successful lookups are cached, so a model that failed is probed again on the
-            // next call.
-            if (dictModelTypes.TryGetValue(i, out eModelType tp))
-                return tp;
-            try {
-                tp = EngineFactory.getModelType(i.path);
-                dictModelTypes.Add(i, tp);
-                return tp;
-            } catch {
-                // Can ignore any exceptions here.
-                // Once we really try to benchmark, it will produce a message box containing specific error message.
-            }
-            return eModelType.Unknown;
-        }
-
         private const string errorTitle = "Unable to benchmark";
 
         private bool shuttingDown = false;
@@ -285,57 +220,12 @@ namespace Benchmark.ViewModels {
 
         public bool transcribeOrCancelEnabled { get; private set; }
 
-        public string audioPath {
-            get {
-                return this.m_audioPath;
-            }
-            set {
-                // Null becomes the empty string. A notification is requested only when trimming
-                // changed the text, so the bound box shows the trimmed path.
-                if (value != null) {
-                    ReadOnlySpan<char> span = value.AsSpan();
-                    span = span.Trim();
-                    if (span.Length != value.Length) {
-                        this.m_audioPath = span.ToString();
-                        this.delayNotification(nameof(audioPath));
-                    } else
-                        this.m_audioPath = value;
-                } else
-                    this.m_audioPath = string.Empty;
-                this.updateWithAudio();
-            }
-        }
-
-        internal bool browseForAudio() {
-            string path = Whisper.AudioFilePicker.pickSingle(this.window, null);
-            // Null means the picker was dismissed, and the current path is left unchanged.
-            if (path == null) {
-                return false;
-            }
-            this.audioPath = path;
-            this.NotifyOfPropertyChange(nameof(audioPath));
-            this.updateWithAudio();
-            return true;
-        }
-
         // Can transcribe if there's not icon telling about the problem
         private bool canTranscribe() {
             if (string.IsNullOrWhiteSpace(this.audioPath)) {
                 return false;
             }
             return File.Exists(this.audioPath);
-        }
-
-        private void updateWithAudio() {
-            bool can_transcribe = canTranscribe();
-            // Notifications are raised only when the state actually flips.
-            if (can_transcribe == this.transcribeEnabled) {
-                return;
-            }
-            this.transcribeEnabled = can_transcribe;
-            this.transcribeOrCancelEnabled = can_transcribe;
-            this.NotifyOfPropertyChange(nameof(transcribeEnabled));
-            this.NotifyOfPropertyChange(nameof(transcribeOrCancelEnabled));
         }
 
         #endregion
@@ -357,21 +247,6 @@ namespace Benchmark.ViewModels {
 
         public string gpuQueueLength { get; set; } = "64";
 
-        private string currentText() {
-            var sb = new StringBuilder();
-            // The header uses the benchmarked GPU and model, not the current selections.
-            sb.AppendLine($"==== {this.benchmarkedGpu} ====");
-            sb.AppendLine($"---- {this.benchmarkedModel} ----");
-            foreach (ResultVM vm in this.results) {
-                vm.appendTsv(sb);
-            }
-            return sb.ToString();
-        }
-
-        internal void copyTsv() {
-            System.Windows.Clipboard.SetText(currentText());
-        }
-
         private string savePath(bool xml) {
             var w = this.window;
             SaveFileDialog dialog = new SaveFileDialog {
@@ -391,64 +266,9 @@ namespace Benchmark.ViewModels {
             return dialog.FileName;
         }
 
-        // Save the report.
-        internal void saveReport(bool xml, bool includeText = true) {
-            string path = savePath(xml);
-            if (path == null) {
-                return;
-            }
-            try {
-                // Save errors are reported in a message box rather than propagated.
-                if (xml) {
-                    Reports.Report.save(path, sink, includeText);
-                } else {
-                    File.WriteAllText(path, currentText());
-                }
-            } catch (Exception ex) {
-                string msg = ex.Message.Trim();
-                msg = "Unable to save the report.\n" + msg;
-                MessageBox.Show(window, msg, "Operation failed", MessageBoxButton.OK, MessageBoxImage.Exclamation);
-            }
-        }
-
-        // Shows the dialog which applies the best results.
-        internal void applyBest() {
-            try {
-                // The BestResults constructor throws when there are no results or none succeeded,
-                // and the catch below shows that message.
-                var best = new BestResults(sink, benchmarkedGpu);
-                var dlg = new ApplyDialog(this.engineBenchmark, best);
-                dlg.Owner = this.window;
-                if (dlg.ShowDialog() == true) {
-                    // Once preferences are applied, the status is lowered so the next start does
-                    // not prompt to save them again.
-                    completionStatus = eCompletionStatus.WorseOrEqual;
-                }
-            } catch (Exception ex) {
-                string msg = ex.Message.Trim();
-                msg = "Unable to apply the preferences\n" + msg;
-                MessageBox.Show(this.window, msg, "Apply preferences", MessageBoxButton.OK, MessageBoxImage.Exclamation);
-            }
-        }
-
         public ProgressVM progress { get; }
 
-        public ResultVM[] results { get; private set; }
-
         public bool resultsAvailable { get; private set; }
-
-        // Attempt to find the test audio.
-        // If the audio exists, show the user that it has been detected.
-        private bool setupTestAudio() {
-            string path = SharedUtils.testAudioPath();
-            if (path == null) {
-                return false;
-            }
-            this.audioPath = path;
-            NotifyOfPropertyChange(nameof(audioPath));
-            updateWithAudio();
-            return true;
-        }
 
         public void Dispose() {
             // devDumps is null when developer mode is off or failed to initialise.
@@ -459,7 +279,6 @@ namespace Benchmark.ViewModels {
         readonly Sink sink;
         readonly Window window;
         readonly EngineCommon.Benchmark.iEngineBenchmark engineBenchmark;
-        readonly iDeveloperDumps devDumps;
 
         public eCompletionStatus completionStatus { get; private set; }
 
@@ -512,11 +331,6 @@ namespace Benchmark.ViewModels {
             this.gpuQueueLength = depth.ToString();
             this.NotifyOfPropertyChange(nameof(gpuQueueLength));
         }
-
-        /// <summary>
-        /// This flag is passed to runBenchmark on each start.
-        /// </summary>
-        public bool powerStateComp { get; set; } = true;
 
         // GPU used for the best results (if any)
         EngineCommon.ViewModels.GraphicAdapterItem benchmarkedGpu;

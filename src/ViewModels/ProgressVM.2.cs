@@ -11,18 +11,14 @@ namespace Benchmark.ViewModels {
 /// Each test owns an equal 1/testCount slice of the bar. The first loadFraction of the slice covers
 /// the load stage and the rest covers the later stages.
 /// </summary>
-public sealed class ProgressVM : INotifyPropertyChanged {
+public sealed partial class ProgressVM : INotifyPropertyChanged {
 	public Visibility      visibility  {get; private set;} = Visibility.Hidden;
-	public string          label       {get; private set;} = string.Empty;
 
 	/// <summary>
 	/// Before any test has been timed, one eighth of each slice is given to loading.
 	/// </summary>
 	private const double             defaultLoadFraction = 0.125;
 	private double                   loadFraction = defaultLoadFraction;
-
-	private double m_progress;
-	private readonly object syncRoot = new object();
 
 	/// <summary>
 	/// Locked because the benchmark thread writes this value while the UI thread reads it.
@@ -41,24 +37,11 @@ public sealed class ProgressVM : INotifyPropertyChanged {
 	private ushort                   testIndex, testCount;
 	private Bench.BenchmarkStage     stage;
 
-	private FmaConstants             fma;
 	private readonly Stopwatch       stopwatch;
 	private long                     loadTicks;
 
-	private readonly PropertyChangedEventArgs pceaProgress;
-	private readonly PropertyChangedEventArgs pceaLabel;
-
-	public event PropertyChangedEventHandler? PropertyChanged;
-	internal readonly Dispatcher dispatcher;
-
-	internal ProgressVM( Dispatcher dispatcher ) {
-		this.dispatcher = dispatcher;
-		pceaProgress = new PropertyChangedEventArgs(nameof(progress));
-		pceaLabel    = new PropertyChangedEventArgs(nameof(label));
-		stopwatch    = new Stopwatch();
-	}
-
 	public void benchmarkStarting() {
+		isPending = true;
 		visibility = Visibility.Visible;
 		label = string.Empty;
 		progress = 0;
@@ -67,11 +50,8 @@ public sealed class ProgressVM : INotifyPropertyChanged {
 		// A count of 1 avoids dividing by zero before the first test reports.
 		testCount = 1;
 		stage = Bench.BenchmarkStage.load;
-		PropertyChanged?.Invoke( this, new PropertyChangedEventArgs(null) );
-	}
-
-	public void benchmarkComplete() {
-		visibility = Visibility.Hidden;
+		// Raises with null property name, which WPF treats as "all properties changed", so
+		// both visibilities and progress refresh together.
 		PropertyChanged?.Invoke( this, new PropertyChangedEventArgs(null) );
 	}
 
@@ -117,23 +97,6 @@ public sealed class ProgressVM : INotifyPropertyChanged {
 
 		this.progress = fma.apply( progress );
 		postUpdate( pceaProgress );
-	}
-
-	/// <summary>
-	/// Raised directly on the UI thread. From any other thread it is queued with BeginInvoke and
-	/// not waited for.
-	/// </summary>
-	private void postUpdate( PropertyChangedEventArgs pcea ) {
-		var ev = PropertyChanged;
-		if( ev == null )
-			return;
-
-		if( !dispatcher.CheckAccess() ) {
-			dispatcher.BeginInvoke( ev, this, pcea );
-			return;
-		}
-
-		ev( this, pcea );
 	}
 } // end class ProgressVM
 } // end namespace

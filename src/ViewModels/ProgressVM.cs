@@ -1,11 +1,12 @@
 using System.ComponentModel;
+using System.Diagnostics;
 using System.Windows;
 using System.Windows.Threading;
 using EngineCommon.Benchmark;
 
 namespace Benchmark.ViewModels
 {
-    public sealed class ProgressVM : INotifyPropertyChanged
+    public sealed partial class ProgressVM : INotifyPropertyChanged
     {
         internal readonly Dispatcher dispatcher;
 
@@ -17,19 +18,7 @@ namespace Benchmark.ViewModels
         public Visibility visIdle =>
             isPending ? Visibility.Collapsed : Visibility.Visible;
 
-        ushort testCount = 0;
         FmaConstants fma;
-
-        /// <summary>
-        /// Worker threads write this while the UI reads it; the lock keeps a double from being read
-        /// half-written.
-        /// </summary>
-        public double progress
-        {
-            get { lock (syncRoot) return m_progress; }
-
-            private set { lock (syncRoot) m_progress = value; }
-        }
 
         bool isPending = false;
         readonly object syncRoot = new object();
@@ -45,22 +34,13 @@ namespace Benchmark.ViewModels
             pceaProgress = new PropertyChangedEventArgs(nameof(progress));
             pceaLabel = new PropertyChangedEventArgs(nameof(label));
             pceaAll = new PropertyChangedEventArgs(null);
-        }
-
-        public void benchmarkStarting()
-        {
-            isPending = true;
-            label = string.Empty;
-            m_progress = 0.0;
-            // Raises with null property name, which WPF treats as "all properties changed", so
-            // both visibilities and progress refresh together.
-            testCount = 1;       // to prevent division by zero
-            PropertyChanged?.Invoke(this, pceaAll);
+            stopwatch = new Stopwatch();
         }
 
         public void benchmarkComplete()
         {
             isPending = false;
+            visibility = Visibility.Hidden;
             PropertyChanged?.Invoke(this, pceaAll);
         }
 
@@ -101,6 +81,10 @@ namespace Benchmark.ViewModels
             postUpdate(pceaProgress);
         }
 
+        /// <summary>
+        /// Raised directly on the UI thread. From any other thread it is queued with BeginInvoke and
+        /// not waited for.
+        /// </summary>
         void postUpdate(PropertyChangedEventArgs pcea)
         {
             // A local copy keeps a concurrent unsubscribe from nulling the handler between the

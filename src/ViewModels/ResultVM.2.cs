@@ -14,28 +14,7 @@ namespace Benchmark.ViewModels {
 /// <summary>
 /// One row of the results list. Success and failure each have their own constructor.
 /// </summary>
-public sealed class ResultVM : INotifyPropertyChanged {
-	public string  label          {get;}
-	public string  status         {get;}
-	public Visibility  visDefault {get;}
-
-	internal readonly double        rate;
-	internal readonly bool          success;
-	internal readonly Bench.BenchmarkTest test;
-	internal readonly MemoryUse?    memory;
-
-	// failure case
-	internal readonly int                  hresult;
-	internal readonly string?              failMessage;
-	internal readonly string?      transcribedText;
-
-	public event PropertyChangedEventHandler? PropertyChanged;
-
-	private static readonly
-	PropertyChangedEventArgs pceaBackground = new PropertyChangedEventArgs(nameof(background));
-
-	public Brush   background     {get; private set;}
-
+public sealed partial class ResultVM : INotifyPropertyChanged {
 	internal ResultVM( in Bench.BenchmarkResult result ) {
 		rate         = result.rate;
 		label        = BenchmarkUtils.shortDescription( in result.test );
@@ -47,6 +26,7 @@ public sealed class ResultVM : INotifyPropertyChanged {
 		test         = result.test;
 		memory       = result.memory;
 		transcribedText = result.text;
+		resources    = new ResultResources();
 	}
 
 	/// <summary>
@@ -71,30 +51,7 @@ public sealed class ResultVM : INotifyPropertyChanged {
 		this.test  = test;
 		hresult    = hr;
 		failMessage= why;
-	}
-
-	/// <summary>
-	/// Failed rows keep their failure background. Successful rows are recoloured by where their
-	/// rate falls between min and max.
-	/// </summary>
-	internal void format( double min, double max ) {
-		if( !success )
-			return;
-
-		background = ConditionalFormat.conditional( rate, min, max );
-		PropertyChanged?.Invoke( this, pceaBackground );
-	}
-
-	public override string ToString() {
-		return label + " — " + status;
-	}
-
-	/// <summary>
-	/// Writes label, a tab, status, and a line break.
-	/// </summary>
-	internal void appendTsv( StringBuilder sb ) {
-		sb.AppendJoin( "\t", new string[] { label, status } );
-		sb.AppendLine();
+		resources  = new ResultResources();
 	}
 } // end class ResultVM
 } // end namespace

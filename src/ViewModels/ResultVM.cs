@@ -15,7 +15,7 @@ namespace Benchmark.ViewModels
     /// Implements <see cref="INotifyPropertyChanged" /></summary>
     /// <remarks>Instance properties are written on the task thread except
     /// where otherwise noted.</remarks>
-    public sealed class ResultVM : INotifyPropertyChanged
+    public sealed partial class ResultVM : INotifyPropertyChanged
     {
         internal readonly BenchmarkTest test;
 
@@ -72,6 +72,9 @@ namespace Benchmark.ViewModels
 
         public override string ToString() => label + " — " + status;
 
+        /// <summary>
+        /// Writes label, a tab, status, and a line break.
+        /// </summary>
         internal void appendTsv(StringBuilder sb)
         {
             // Writes one row as label, tab, status, then a newline.

@@ -18,7 +18,7 @@ readonly struct DeviceInfo {
   /// Copies the native record, grouping the shader model numbers and optional features into one
   /// ShaderFeatures value.
   /// </summary>
-  public DeviceInfo(sDeviceInfo di) {
+  public DeviceInfo(in sDeviceInfo di) {
     name = di.name;
     vram = di.vram;
     vendor = di.vendor;

@@ -21,24 +21,33 @@ public class RulesTests {
     Assert.Equal("SM 5.0, bitcasts off, flags 3", test(ShaderModel.SM5_0, AmdFp16Bitcast.Disabled, 3).shortDescription());
   }
 
-  [Fact]
-  public void audio_lengthAndMd5_andUnknownAudioHidesItsName() {
-    var path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".wav");
-    var bytes = new byte[] { 1, 2, 3, 4, 5 };
-    File.WriteAllBytes(path, bytes);
-    try {
-      var info = new AudioInfo(path);
-      Assert.Equal(5, info.length);
-      Assert.Equal(new Guid(MD5.HashData(bytes)), info.hash);
+  private static readonly byte[] audioBytes = { 1, 2, 3, 4, 5 };
 
-      var audio = new Audio(info);
-      Assert.False(audio.isKnownTest);
-      Assert.Equal("*.wav", audio.name);
-      Assert.Equal("5", audio.bytes);
-      Assert.Equal(info.hash.ToString("D"), audio.hash);
+  private static AudioInfo audioInfo(string ext) {
+    var path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ext);
+    File.WriteAllBytes(path, audioBytes);
+    try {
+      return new AudioInfo(path);
     } finally {
       File.Delete(path);
     }
+  }
+
+  [Fact]
+  public void audioInfo_lengthAndMd5AsGuid() {
+    var info = audioInfo(".wav");
+    Assert.Equal(5, info.length);
+    Assert.Equal(new Guid(MD5.HashData(audioBytes)), info.hash);
+  }
+
+  [Fact]
+  public void reportAudio_unknownAudioIsStarExtensionAndLength() {
+    var info = audioInfo(".wav");
+    var audio = new Audio(info);
+    Assert.False(audio.isKnownTest);
+    Assert.Equal("*.wav", audio.name);
+    Assert.Equal("5", audio.bytes);
+    Assert.Equal(info.hash.ToString("D"), audio.hash);
   }
 
   [Fact]

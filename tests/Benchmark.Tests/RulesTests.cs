@@ -77,5 +77,7 @@ public class RulesTests {
     Assert.Equal(0xafffbfu, WhisperFactory.rgbFromHsv(max));
     Assert.Equal(0xffbfc0u, WhisperFactory.rgbFromHsv(WhisperFactory.hsvInterpolate(min, max, 0)));
     Assert.Equal(0xafffbfu, WhisperFactory.rgbFromHsv(WhisperFactory.hsvInterpolate(min, max, 1)));
+    // Red to green the short way, through yellow, not through blue.
+    Assert.InRange(WhisperFactory.hsvInterpolate(min, max, 0.5f).X, 0.1f, 0.25f);
   }
 }

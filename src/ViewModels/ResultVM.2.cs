@@ -15,6 +15,11 @@ namespace Benchmark.ViewModels {
 /// One row of the results list. Success and failure each have their own constructor.
 /// </summary>
 public sealed partial class ResultVM : INotifyPropertyChanged {
+	/// <summary>
+	/// The event args hold no per-row state, so every row Sink makes shares one set.
+	/// </summary>
+	private static readonly ResultResources sharedResources = new ResultResources();
+
 	internal ResultVM( in Bench.BenchmarkResult result ) {
 		rate         = result.rate;
 		label        = BenchmarkUtils.shortDescription( in result.test );
@@ -26,7 +31,7 @@ public sealed partial class ResultVM : INotifyPropertyChanged {
 		test         = result.test;
 		memory       = result.memory;
 		transcribedText = result.text;
-		resources    = new ResultResources();
+		resources    = sharedResources;
 	}
 
 	/// <summary>
@@ -51,7 +56,7 @@ public sealed partial class ResultVM : INotifyPropertyChanged {
 		this.test  = test;
 		hresult    = hr;
 		failMessage= why;
-		resources  = new ResultResources();
+		resources  = sharedResources;
 	}
 } // end class ResultVM
 } // end namespace

@@ -18,7 +18,13 @@ internal sealed class DeveloperDumps : iDeveloperDumps, IDisposable {
     // starts in Create mode. FileShare.None keeps other processes out until Dispose.
     if (File.Exists(path)) {
       var file = new FileStream(path, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.None);
-      archive = new ZipArchive(file, ZipArchiveMode.Update);
+      try {
+        archive = new ZipArchive(file, ZipArchiveMode.Update);
+      } catch {
+        // A corrupt archive throws here; the file is closed at once rather than left locked.
+        file.Dispose();
+        throw;
+      }
     } else {
       var file = File.Create(path);
       archive = new ZipArchive(file, ZipArchiveMode.Create);

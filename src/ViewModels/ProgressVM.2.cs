@@ -59,6 +59,7 @@ public sealed partial class ProgressVM : INotifyPropertyChanged {
 		testIndex = test.testIndex;
 		testCount = test.testsCount;
 		stage = Bench.BenchmarkStage.load;
+		loadTicks = 0;
 
 		// For example, test index 2 of 4 with loadFraction 0.125 maps loading from 0.5 to 0.53125.
 		double start = (double)testIndex / (double)testCount;

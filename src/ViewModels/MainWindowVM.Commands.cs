@@ -58,9 +58,9 @@ public sealed partial class MainWindowVM : PropertyChangedBase, IDisposable {
 			// Null becomes an empty string. Surrounding whitespace is trimmed, and only a trimmed
 			// value is pushed back to the view.
 			if( value != null ) {
-				ReadOnlySpan<char> ss= value.AsSpan().Trim();
-				if( ss.Length != value.Length ) {
-					m_audioPath = ss.ToString();
+				ReadOnlySpan<char> trimmed= value.AsSpan().Trim();
+				if( trimmed.Length != value.Length ) {
+					m_audioPath = trimmed.ToString();
 					delayNotification( nameof(audioPath) );
 				}
 				else {
@@ -130,13 +130,13 @@ public sealed partial class MainWindowVM : PropertyChangedBase, IDisposable {
 	/// Notifies only when the computed enabled state actually changes.
 	/// </summary>
 	private void updateWithAudio() {
-		bool val = transcribeEnabled;
-		bool nnew = canTranscribe();
-		if( nnew == val )
+		bool wasEnabled = transcribeEnabled;
+		bool isEnabled = canTranscribe();
+		if( isEnabled == wasEnabled )
 			return;
 
-		transcribeEnabled = nnew;
-		transcribeOrCancelEnabled = nnew;
+		transcribeEnabled = isEnabled;
+		transcribeOrCancelEnabled = isEnabled;
 		NotifyOfPropertyChange(nameof(transcribeEnabled));
 		NotifyOfPropertyChange(nameof(transcribeOrCancelEnabled));
 	}
@@ -219,8 +219,8 @@ public sealed partial class MainWindowVM : PropertyChangedBase, IDisposable {
 	/// </summary>
 	internal void applyBest() {
 		try {
-			var bbt = selectBest();
-			var dlg = new ApplyDialog(engineBenchmark, bbt) {
+			var best = selectBest();
+			var dlg = new ApplyDialog(engineBenchmark, best) {
 				Owner = window,
 			};
 			if( dlg.ShowDialog() == true ) {

@@ -30,8 +30,8 @@ namespace Benchmark.ViewModels {
             graphicAdapters = App.mainModel.graphicAdapters;
             m_selectedAdapter = graphicAdapters[0];
             localModels = App.mainModel.localModels;
-            m_selected = localModels.FirstOrDefault<LocalModelItem>();
-            modelChanged(m_selected);
+            m_selectedModel = localModels.FirstOrDefault<LocalModelItem>();
+            modelChanged(m_selectedModel);
             voxtralPresets = PresetItem.voxtralPresets;
             // Index 1 is the "Medium" preset.
             selectedVoxtralPreset = voxtralPresets[1];
@@ -63,7 +63,7 @@ namespace Benchmark.ViewModels {
                     setup.adapter = adapter.pref;
                     setup.adapterName = adapter.ToString();
                     setup.adapterGuid = adapter.id;
-                    setup.modelPath = m_selected.path;
+                    setup.modelPath = m_selectedModel.path;
                     setup.gpuBackend = GpuBackend.AnyPrefer12;
                     setup.performanceMode = PerformanceMode.Normal;
                     setup.presetIndex = selectedVoxtralPreset.value;
@@ -127,7 +127,7 @@ namespace Benchmark.ViewModels {
             if ((object)selectedAdapter == null) {
                 return "Please select a graphics adapter to benchmark";
             }
-            if ((object)m_selected == null) {
+            if ((object)m_selectedModel == null) {
                 return "Please select a speech to text model to benchmark";
             }
             // The audio file is checked again here because it may have been removed after it was
@@ -190,10 +190,10 @@ namespace Benchmark.ViewModels {
 
         public LocalModelItem selectedModel {
             get {
-                return this.m_selected;
+                return this.m_selectedModel;
             }
             set {
-                this.m_selected = value;
+                this.m_selectedModel = value;
                 modelChanged(value);
                 refreshQueue();
             }
@@ -240,7 +240,7 @@ namespace Benchmark.ViewModels {
 
         private readonly Dictionary<LocalModelItem, eModelType> dictModelTypes = new Dictionary<LocalModelItem, eModelType>();
 
-        private LocalModelItem m_selected;
+        private LocalModelItem m_selectedModel;
         private GraphicAdapterItem m_selectedAdapter;
 
         private string benchmarkedModel = string.Empty;
@@ -313,13 +313,13 @@ namespace Benchmark.ViewModels {
         // Updates the GPU queue depth to the recommended value, and notify the UI.
         private void refreshQueue() {
             // With no model selected, the queue depth shown is left unchanged.
-            if ((object)this.m_selected == null) {
+            if ((object)this.m_selectedModel == null) {
                 return;
             }
             byte depth;
             // We ignore exceptions. Instead of notifying the user, we silently keep the queue depth in UI unchanged.
             try {
-                depth = this.engineBenchmark.lookupQueueDepth(this.m_selectedAdapter.pref, this.m_selected.path);
+                depth = this.engineBenchmark.lookupQueueDepth(this.m_selectedAdapter.pref, this.m_selectedModel.path);
             } catch {
                 return;
             }

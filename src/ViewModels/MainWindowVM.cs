@@ -30,7 +30,7 @@ namespace Benchmark.ViewModels {
             graphicAdapters = App.mainModel.graphicAdapters;
             m_selectedAdapter = graphicAdapters[0];
             localModels = App.mainModel.localModels;
-            m_selectedModel = localModels.FirstOrDefault<LocalModelItem>();
+            m_selectedModel = localModels.FirstOrDefault();
             modelChanged(m_selectedModel);
             voxtralPresets = PresetItem.voxtralPresets;
             // Index 1 is the "Medium" preset.
@@ -124,10 +124,10 @@ namespace Benchmark.ViewModels {
         // If all the form inputs are valid, return null. Otherwise, return an error message.
         private string validateInputs() {
             // Validate the inputs.
-            if ((object)selectedAdapter == null) {
+            if (selectedAdapter == null) {
                 return "Please select a graphics adapter to benchmark";
             }
-            if ((object)m_selectedModel == null) {
+            if (m_selectedModel == null) {
                 return "Please select a speech to text model to benchmark";
             }
             // The audio file is checked again here because it may have been removed after it was
@@ -147,7 +147,7 @@ namespace Benchmark.ViewModels {
                 }
                 // The normalized text is written back, so "064" becomes "64".
                 txt = l.ToString();
-                if (!(gpuQueueLength == txt)) {
+                if (gpuQueueLength != txt) {
                     gpuQueueLength = txt;
                     this.NotifyOfPropertyChange(nameof(gpuQueueLength));
                 }
@@ -273,7 +273,7 @@ namespace Benchmark.ViewModels {
         public void Dispose() {
             // devDumps is null when developer mode is off or failed to initialise.
             this.devDumps?.Dispose();
-            ((IDisposable)this.engineBenchmark).Dispose();
+            this.engineBenchmark.Dispose();
         }
 
         readonly Sink sink;
@@ -313,7 +313,7 @@ namespace Benchmark.ViewModels {
         // Updates the GPU queue depth to the recommended value, and notify the UI.
         private void refreshQueue() {
             // With no model selected, the queue depth shown is left unchanged.
-            if ((object)this.m_selectedModel == null) {
+            if (this.m_selectedModel == null) {
                 return;
             }
             byte depth;

@@ -62,8 +62,8 @@ public sealed partial class ProgressVM : INotifyPropertyChanged {
 		loadTicks = 0;
 
 		// For example, test index 2 of 4 with loadFraction 0.125 maps loading from 0.5 to 0.53125.
-		double start = (double)testIndex / (double)testCount;
-		double end = ((double)testIndex + loadFraction) / (double)testCount;
+		double start = (double)testIndex / testCount;
+		double end = (testIndex + loadFraction) / testCount;
 		fma = FmaConstants.fromRange( start, end );
 		stopwatch.Restart();
 
@@ -81,7 +81,7 @@ public sealed partial class ProgressVM : INotifyPropertyChanged {
 		long totalTicks = stopwatch.Elapsed.Ticks;
 		// The measured ratio of load time to total time for this test becomes the load share of
 		// the next test's slice.
-		loadFraction = (double)loadTicks / (double)totalTicks;
+		loadFraction = (double)loadTicks / totalTicks;
 	}
 
 	internal void progressUpdate( Bench.BenchmarkStage stage, double progress ) {
@@ -91,8 +91,8 @@ public sealed partial class ProgressVM : INotifyPropertyChanged {
 			this.stage = stage;
 			loadTicks = stopwatch.Elapsed.Ticks;
 
-			double start = (testIndex + loadFraction) / (double)testCount;
-			double end = (testIndex + 1.0) / (double)testCount;
+			double start = (testIndex + loadFraction) / testCount;
+			double end = (testIndex + 1.0) / testCount;
 			this.fma = FmaConstants.fromRange( start, end );
 		}
 

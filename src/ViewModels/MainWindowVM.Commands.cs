@@ -147,7 +147,6 @@ public sealed partial class MainWindowVM : PropertyChangedBase, IDisposable {
 	/// Returns null when the user cancels the dialog.
 	/// </summary>
 	private string? getPath( bool xml ) {
-		Window owner = window;
 		var dlg = new Microsoft.Win32.SaveFileDialog() {
 			Title = "Save Performance Report",
 		};
@@ -161,7 +160,7 @@ public sealed partial class MainWindowVM : PropertyChangedBase, IDisposable {
 			dlg.DefaultExt = "txt";
 		}
 
-		if( !dlg.ShowDialog(owner).GetValueOrDefault() )
+		if( !dlg.ShowDialog(window).GetValueOrDefault() )
 			return null;
 
 		return dlg.FileName;

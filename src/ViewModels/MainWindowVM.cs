@@ -248,7 +248,6 @@ namespace Benchmark.ViewModels {
         public string gpuQueueLength { get; set; } = "64";
 
         private string savePath(bool xml) {
-            var w = this.window;
             SaveFileDialog dialog = new SaveFileDialog {
                 Title = "Save Performance Report"
             };
@@ -260,7 +259,7 @@ namespace Benchmark.ViewModels {
                 dialog.DefaultExt = "txt";
             }
             // ShowDialog returns bool?, and only true means the user confirmed.
-            if (dialog.ShowDialog(w) != true) {
+            if (dialog.ShowDialog(window) != true) {
                 return null;
             }
             return dialog.FileName;

@@ -18,12 +18,12 @@ namespace Benchmark.ViewModels {
             // With default rate 10.0, a best rate up to 10.05 is WorseOrEqual, below 10.5 is
             // SlightlyBetter, and 10.5 or more is Better. With no successful default, valueDefault
             // stays 0 and any positive rate counts as Better.
-            double tr = valueDefault * 1.005;
-            if (valueMax <= tr) {
+            double threshold = valueDefault * 1.005;
+            if (valueMax <= threshold) {
                 return eCompletionStatus.WorseOrEqual;
             }
-            tr = valueDefault * 1.05;
-            if (valueMax < tr) {
+            threshold = valueDefault * 1.05;
+            if (valueMax < threshold) {
                 return eCompletionStatus.SlightlyBetter;
             }
             return eCompletionStatus.Better;

@@ -32,10 +32,8 @@ public partial class ApplyDialog: WindowBase {
   /// </summary>
   private static string formatDescription(in BenchmarkTest bestResult) { 
     var sm = bestResult.shaderModel;
-    var smMajor = (byte)sm;
-    var smMinor = (byte)sm;
-    smMajor = (byte)(smMajor >> 4);
-    smMinor = (byte)(smMinor & 0b1111);
+    var smMajor = (byte)sm >> 4;
+    var smMinor = (byte)sm & 0b1111;
     if (sm < ShaderModel.SM6_2) {
       return $"shader model {smMajor}.{smMinor}";
     }
